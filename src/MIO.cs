@@ -145,7 +145,7 @@ public class MIO : MonoBehaviour {
 	public	static	void		DispScreenShot (Vector3 posA, Vector3 posB, float sx, float sy, bool flgAnm)
 	{
 		DestroyScreenShot();
-	if (MUI.planeMode == MUI.PLANEMODE.XY) {
+	if (MUI.planeMode == MUI.PLANE.XY) {
 		scrSignboard = (Instantiate(Resources.Load("PreFab/Signboard/Signboard_XY")) as GameObject).GetComponent<Signboard>();
 	} else {
 		scrSignboard = (Instantiate(Resources.Load("PreFab/Signboard/Signboard_XZ")) as GameObject).GetComponent<Signboard>();
@@ -162,7 +162,7 @@ public class MIO : MonoBehaviour {
 
 		scrSignboard.AddFadeIn(0, 0.5f);
 		scrSignboard.AddMove(0, 1.0f, posB);
-	if (MUI.planeMode == MUI.PLANEMODE.XY) {
+	if (MUI.planeMode == MUI.PLANE.XY) {
 		scrSignboard.AddRotate(0    , 0   , new Vector3(0, 0, 360 + UnityEngine.Random.Range(-180, 180)));
 		scrSignboard.AddRotate(0.1f , 0.9f, new Vector3(0, 0, 360 + UnityEngine.Random.Range(-10,   10)));
 	} else {
