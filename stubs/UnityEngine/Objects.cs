@@ -116,10 +116,23 @@ namespace UnityEngine
 		// a copy out of the scene: each component a copy bound to the new objects
 		internal GameObject CopyTree ()
 		{
+			var map = new Dictionary<Object, Object>();
+			var ret = CopyTree(map);
+			foreach (var c in map.Values) if (c is Component) ((Component)c).Remap(map);
+			return ret;
+		}
+		GameObject CopyTree (Dictionary<Object, Object> map)
+		{
 			var ret = new GameObject((Transform)transform.CopyComponent()) { name = name, active = active };
-			foreach (var c in comps) if (!(c is Transform)) ret.Bind(c.CopyComponent());
+			map[this] = ret;
+			map[transform] = ret.transform;
+			foreach (var c in comps) {
+				if (c is Transform) continue;
+				map[c] = c.CopyComponent();
+				ret.Bind((Component)map[c]);
+			}
 			foreach (var k in kids) {
-				var kid = k.CopyTree();
+				var kid = k.CopyTree(map);
 				kid.up = ret;
 				ret.kids.Add(kid);
 			}
@@ -153,15 +166,33 @@ namespace UnityEngine
 			var c = (Component)MemberwiseClone();
 			var mb = c as MonoBehaviour;
 			if (mb != null) mb.awoken = mb.started = false;
-			// arrays are the copy's own; runtime listeners are not copied
+			return c;
+		}
+
+		// in a copied tree: arrays are the copy's own, what pointed into the tree points at the copies,
+		// runtime listeners are not copied
+		internal void Remap (Dictionary<Object, Object> map)
+		{
 			for (var t = GetType(); t != typeof(Component); t = t.BaseType) {
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					object v = f.GetValue(c);
-					if (v is Array) f.SetValue(c, ((Array)v).Clone());
-					if (v is Events.UnityEvent) f.SetValue(c, new Events.UnityEvent());
+					object v = f.GetValue(this);
+					var arr = v as Array;
+					if (arr != null) {
+						arr = (Array)arr.Clone();
+						for (int i = 0; i < arr.Length; i++) arr.SetValue(Copied(map, arr.GetValue(i)), i);
+						f.SetValue(this, arr);
+					} else if (v is Events.UnityEvent) {
+						f.SetValue(this, new Events.UnityEvent());
+					} else if (v is Object) {
+						f.SetValue(this, Copied(map, v));
+					}
 				}
 			}
-			return c;
+		}
+		static object Copied (Dictionary<Object, Object> map, object v)
+		{
+			Object o;
+			return v is Object && map.TryGetValue((Object)v, out o) ? o : v;
 		}
 		internal override void DestroyNow ()
 		{
