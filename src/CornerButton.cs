@@ -302,8 +302,8 @@ public class CornerButton : MonoBehaviour
 		ampX++;
 		ampY++;
 
-		float x = 0f;
-		float y = 0f;
+		float x = -defaultRect.width * ampX / 2f;
+		float y = -defaultRect.height * ampY / 2f;
 		float wid = defaultRect.width * ampX;
 		float hei = defaultRect.height * ampY;
 
@@ -341,8 +341,8 @@ public class CornerButton : MonoBehaviour
 		area = new Rect (
 			posA.x + cmpTex.pixelInset.x / Screen.width,						//X
 			posA.y + cmpTex.pixelInset.y / Screen.height,						//Y
-			posA.x + cmpTex.pixelInset.width / Screen.width,					//Widthのデフォルトを反映済
-			posA.y + cmpTex.pixelInset.height / Screen.height					//Heightのデフォルトを反映済
+			cmpTex.pixelInset.width / Screen.width,					//Widthのデフォルトを反映済
+			cmpTex.pixelInset.height / Screen.height					//Heightのデフォルトを反映済
 		);
 
 	}

@@ -71,6 +71,7 @@ public class MyTouch : MonoBehaviour
 	void Update_TouchObject ()
 	{
 		if (!Input.GetMouseButton (0)) {
+			selectedGameObjectDown = null;
 			return;
 		}
 

@@ -436,7 +436,7 @@ public class Signboard : MonoBehaviour {
 			transform.position = pos;
 			cmpTxt.enabled = false;
 		}
-		transform.localScale = actualScale = new Vector3(aspectRatio, 1.0f, 1.0f);
+		transform.localScale = actualScale = defaultScale = new Vector3(aspectRatio, 1.0f, 1.0f);
 		transform.localRotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, 0.0f));
 	
 		InitScreen();
