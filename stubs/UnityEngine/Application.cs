@@ -87,12 +87,10 @@ namespace UnityEngine
 		float done;
 		byte[] data = new byte[0];
 
-		public string url { get; private set; }
 		public string error { get; private set; }
 
 		public WWW (string url)
 		{
-			this.url = url;
 			Task.Run(() => {
 				try {
 					var uri = new Uri(url);

@@ -12,7 +12,6 @@ namespace UnityEngine
 
 		public static implicit operator Vector3 (Vector2 v) { return new Vector3(v.x, v.y, 0f); }
 		public static implicit operator Vector2 (Vector3 v) { return new Vector2(v.x, v.y); }
-		public override string ToString () { return string.Format("({0:F1}, {1:F1})", x, y); }
 	}
 
 	public struct Vector3
@@ -111,7 +110,6 @@ namespace UnityEngine
 		public Rect (float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
 		public bool Contains (Vector2 p) { return x <= p.x && p.x < x + width && y <= p.y && p.y < y + height; }
-		public override string ToString () { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 	}
 
 	public static class Mathf
