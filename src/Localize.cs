@@ -13,7 +13,6 @@ public class Localize
 
 	static string[][] table;
 	static int column;
-	static bool isLoaded;
 	static SystemLanguage loadedFor;
 
 	//多言語画像の接尾辞 : "(Eng)" "(Ger)" …
@@ -25,8 +24,7 @@ public class Localize
 	//端末の言語の列、無ければEnglish
 	public static void LoadLanguageFile ()
 	{
-		if (isLoaded && loadedFor == Application.systemLanguage) { return; }
-		isLoaded = true;
+		if (table != null && loadedFor == Application.systemLanguage) { return; }
 		loadedFor = Application.systemLanguage;
 
 		string[] lines = (Resources.Load("Text/Language") as TextAsset).text.Split('\n');
