@@ -187,7 +187,7 @@ public class CornerButton : MonoBehaviour
 
 		float x = Mathf.SmoothStep (posB.x, posA.x, count / LIMIT_FADE);
 		float y = Mathf.SmoothStep (posB.y, posA.y, count / LIMIT_FADE);
-		transform.position = new Vector3 (x, y, 0f);
+		transform.position = new Vector3 (x, y, transform.position.z);
 
 	}
 
@@ -204,7 +204,7 @@ public class CornerButton : MonoBehaviour
 
 		float x = Mathf.SmoothStep (posA.x, posB.x, count / LIMIT_FADE);
 		float y = Mathf.SmoothStep (posA.y, posB.y, count / LIMIT_FADE);
-		transform.position = new Vector3 (x, y, 0f);
+		transform.position = new Vector3 (x, y, transform.position.z);
 	}
 
 	/* 点滅演出 */

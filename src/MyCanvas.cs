@@ -142,7 +142,7 @@ public class MyCanvas : MonoBehaviour
             case MODE.FADE_IN:
                 switch(fadeEffect)
                 {
-                    case FADE_EFFECT.NOP: break;
+                    case FADE_EFFECT.NOP: count = termFadeIn; Update_FadeInZoom(); break;
                     case FADE_EFFECT.ZOOM: Update_FadeInZoom(); break;
                     case FADE_EFFECT.POPUP: Update_FadeInPopup(); break;
                 }
@@ -150,7 +150,7 @@ public class MyCanvas : MonoBehaviour
             case MODE.FADE_OUT:
                 switch(fadeEffect)
                 {
-                    case FADE_EFFECT.NOP: break;
+                    case FADE_EFFECT.NOP: count = termFadeOut; Update_FadeOutZoom(); break;
                     case FADE_EFFECT.ZOOM: Update_FadeOutZoom(); break;
                     case FADE_EFFECT.POPUP: Update_FadeOutPopup(); break;
                 }

@@ -48,7 +48,7 @@ public class Signboard : MonoBehaviour {
 
 	private float count;
 	private float term;
-    private float remainTime;
+    private float remainTime = -1.0f;
 	private int mode = MODE_NOP;
 	private Material material = null;
     private Texture texture = null;
@@ -222,7 +222,7 @@ public class Signboard : MonoBehaviour {
 				transform.position = new Vector3(Mathf.SmoothStep(moveFr.x, moveTo.x, smoothValue1), Mathf.SmoothStep(moveFr.y, moveTo.y, smoothValue1), Mathf.SmoothStep(moveFr.z, moveTo.z, smoothValue1));
                 break;
 			case SMOOTH_MODE.SMOOTH_STEP_REVERSE:
-				float smoothValue2 = moveTerm - moveCount / moveTerm;
+				float smoothValue2 = (moveTerm - moveCount) / moveTerm;
 				transform.position = new Vector3(Mathf.SmoothStep(moveFr.x, moveTo.x, smoothValue2), Mathf.SmoothStep(moveFr.y, moveTo.y, smoothValue2), Mathf.SmoothStep(moveFr.z, moveTo.z, smoothValue2));
                 break;
 			}
@@ -247,7 +247,7 @@ public class Signboard : MonoBehaviour {
 				transform.localScale = new Vector3(Mathf.SmoothStep(zoomFr.x, zoomTo.x, smoothValue1), Mathf.SmoothStep(zoomFr.y, zoomTo.y, smoothValue1), Mathf.SmoothStep(zoomFr.z, zoomTo.z, smoothValue1));
 				break;
 			case SMOOTH_MODE.SMOOTH_STEP_REVERSE:
-				float smoothValue2 = zoomTerm - zoomCount / zoomTerm;
+				float smoothValue2 = (zoomTerm - zoomCount) / zoomTerm;
 				transform.localScale = new Vector3(Mathf.SmoothStep(zoomFr.x, zoomTo.x, smoothValue2), Mathf.SmoothStep(zoomFr.y, zoomTo.y, smoothValue2), Mathf.SmoothStep(zoomFr.z, zoomTo.z, smoothValue2));
                 break;
 			}
@@ -269,7 +269,7 @@ public class Signboard : MonoBehaviour {
 				transform.localRotation = Quaternion.Euler(new Vector3(Mathf.SmoothStep(rotateFr.x, rotateTo.x, smoothValue1), Mathf.SmoothStep(rotateFr.y, rotateTo.y, smoothValue1), Mathf.SmoothStep(rotateFr.z, rotateTo.z, smoothValue1)));
 				break;
 			case SMOOTH_MODE.SMOOTH_STEP_REVERSE:
-				float smoothValue2 = rotateTerm - rotateCount / rotateTerm;
+				float smoothValue2 = (rotateTerm - rotateCount) / rotateTerm;
 				transform.localRotation = Quaternion.Euler(new Vector3(Mathf.SmoothStep(rotateFr.x, rotateTo.x, smoothValue2), Mathf.SmoothStep(rotateFr.y, rotateTo.y, smoothValue2), Mathf.SmoothStep(rotateFr.z, rotateTo.z, smoothValue2)));
                 break;
 			}
@@ -342,6 +342,7 @@ public class Signboard : MonoBehaviour {
             if (remainTime != -1.0f) {
                 remainTime -= Time.deltaTime;
                 if (remainTime <= 0.0f) {
+                    remainTime = -1.0f;
                     FadeOut(1.0f);
                 }
             }
@@ -380,6 +381,7 @@ public class Signboard : MonoBehaviour {
             if (remainTime != -1.0f) {
                 remainTime -= Time.deltaTime;
                 if (remainTime <= 0.0f) {
+                    remainTime = -1.0f;
                     FadeOut(1.0f);
                 }
             }
@@ -460,11 +462,13 @@ public class Signboard : MonoBehaviour {
 
 	// マテリアルの設定(文字列指定)
 	public void SetMaterial(string materialName) {
+		if (material != null) { Destroy(material); }
 		material = new Material((Resources.Load("Material/Signboard/" + materialName)) as Material);
 		cmpRen.material = material;
 	}
 	// マテリアルの設定(Material指定)
 	public void SetMaterial(Material mat) {
+		if (material != null) { Destroy(material); }
 		material = new Material(mat);
 		cmpRen.material = material;
 	}	
@@ -562,11 +566,11 @@ public class Signboard : MonoBehaviour {
         Vector3 rate = defaultScale;
         if (MUI.planeMode == MUI.PLANE.XY) {
             if (worldRect.width <= defaultScale.x) {
-                rate.y = worldRect.width * (1.0f - play.x);
+                rate.x = worldRect.width * (1.0f - play.x);
                 float rateX = rate.x / defaultScale.x;
                 rate.y = defaultScale.y * rateX;
             }
-            if (worldRect.height <= defaultScale.z) {
+            if (worldRect.height <= defaultScale.y) {
                 rate.y = worldRect.height * (1.0f - play.y);
                 float rateY = rate.y / defaultScale.y;
                 rate.x = defaultScale.x * rateY;
@@ -1084,6 +1088,11 @@ public class Signboard : MonoBehaviour {
 	
 	// ループ開始
 	public void BattiLoop(int idx) {
+		if (batLast[idx] != -1 && batLast[idx]-- <= 0) {
+            // 終了したらこのバッチは無効にする
+            batFlag[idx] = true;
+			return;
+		}
 		battiCount = batTime[batPara[idx]];
 		for (int i = 0; i < MAX_BATTI; i++) {
 			if (batAct[i] == ACTION.NOP || batAct[i] == ACTION.LABEL) {
@@ -1093,14 +1102,6 @@ public class Signboard : MonoBehaviour {
 				continue;
 			}
 			batFlag[i] = false;
-		}
-		if (batLast[idx] == -1) {
-			return;
-		}
-		if (batLast[idx]-- <= 0) {
-            // 終了したらこのバッチは無効にする
-            batFlag[idx] = true;
-			return;
 		}
     }
 	

@@ -71,12 +71,17 @@ public class MyCanvasTests
 	public void FadesAndEffectsMoveThePanel ()
 	{
 		Frame.Fresh();
-		MyCanvas z = Dialog("Zoom", "A"), p = Dialog("Pop", "A");
+		MyCanvas z = Dialog("Zoom", "A"), p = Dialog("Pop", "A"), n = Dialog("Now", "A");
 		p.fadeEffect = MyCanvas.FADE_EFFECT.POPUP;
 		p.withDestroy = true;
+		n.fadeEffect = MyCanvas.FADE_EFFECT.NOP;
 		Transform zp = Part(z, "Panel").transform, pp = Part(p, "Panel").transform;
 		Frame.Run(0.1f);
 		Assert.True(zp.localScale.x > 1.1f && pp.localScale.x < 0.9f);	// zoom in, pop up
+		Assert.True(n.mode == MyCanvas.MODE.INPUT && Alpha(n) == 1f && Part(n, "Panel").transform.localScale.x == 1f);	// at once
+		n.FadeOut();
+		Frame.Run(0.02f);
+		Assert.False(n.gameObject.activeSelf);
 		Frame.Run(0.44f);
 		Assert.True(zp.localScale.x == 1f && Mathf.Abs(pp.localScale.x - 1f) < 0.001f);
 		z.FadeOut();

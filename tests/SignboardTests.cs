@@ -246,9 +246,37 @@ public class SignboardTests
 		Assert.Single(p, "CANCEL");
 		Assert.Equal(40, p.Count(n => n == "DISP_CAPTURE"));
 		Assert.InRange(p.Count(n => n == "CLICK"), 20, 30);
-		int start = p.Count(n => n == "START");
-		Assert.True(1 < start);
+		Assert.Equal(3, p.Count(n => n == "START"));	// once, then twice again
+	}
+
+	[Fact]
+	public void SignboardEasesInReverseFitsTheScreenAndFadesOutOnce ()
+	{
+		Fresh();
+		Signboard s = Board(), f = Board(), w = Board(), h = Board();
+		Renderer r = s.GetComponent<Renderer>(), fr = f.GetComponent<Renderer>();
+		Vector3 at = s.transform.position, to = Camera.main.ViewportToWorldPoint(new Vector3(1f, 1f, 10f)), sc = s.transform.localScale;
+		// reverse over 2 s: half way at 1 s
+		s.AddMove(0f, 2f, new Vector3(1f, 1f, 10f), Signboard.SMOOTH_MODE.SMOOTH_STEP_REVERSE);
+		s.AddZoom(0f, 2f, 3f, Signboard.SMOOTH_MODE.SMOOTH_STEP_REVERSE);
+		s.AddRotate(0f, 2f, new Vector3(0f, 0f, 90f), Signboard.SMOOTH_MODE.SMOOTH_STEP_REVERSE);
+		s.AddColor(0f, 0f, new Color(1f, 0f, 0f));	// a fresh board does not fade out over it
+		f.FadeIn(0.2f, 0.2f);
 		Frame.Run(1f);
-		Assert.Equal(start, Played().Split(',').Count(n => n == "START"));   // it ended
+		Near((at + to) / 2f, s.transform.position);
+		Near(sc * 2f, s.transform.localScale);
+		Assert.Equal(45f, s.transform.eulerAngles.z, 1);
+		Near(new Color(1f, 0f, 0f), r.material.GetColor("_TintColor"));
+		Frame.Run(0.6f);	// shown 0.2 s, faded out over 1 s, and no more
+		Assert.False(fr.enabled);
+		Assert.Equal(0f, fr.material.GetColor("_TintColor").a);
+		// wider or taller than the screen (20/3 x 10): fitted, its ratio kept
+		w.SetScale(new Vector3(10f, 1f, 1f));
+		h.SetScale(new Vector3(1f, 20f, 1f));
+		Vector3 dw = w.transform.localScale, dh = h.transform.localScale;
+		w.SetScaleAdjustInScreen(new Vector2(0f, 0f));
+		h.SetScaleAdjustInScreen(new Vector2(0f, 0f));
+		Near(dw * (20f / 3f / dw.x), w.transform.localScale);
+		Near(new Vector3(dh.x * 10f / dh.y, 10f, dh.z), h.transform.localScale);
 	}
 }
