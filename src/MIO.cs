@@ -438,7 +438,7 @@ public class MIO : MonoBehaviour {
 	public	static	WWW			DownloadSave (string url, string fileName)
 	{
 		var		www		= Download(url);
-		FileSaveBinary(fileName, www.bytes);
+		if (string.IsNullOrEmpty(www.error)) FileSaveBinary(fileName, www.bytes);
 		return		www;
 	}
 	public	static	WWW			DownloadToTexture (string url, out Texture2D tex)

@@ -74,6 +74,8 @@ public class PrefsFilesTests
 		Assert.Equal(1f, w.progress);
 		Assert.Empty(w.bytes);
 		Assert.NotNull(w.error);
+		MIO.DownloadSave("file://" + d + "none.png", d + "q.png");	// the saved file stays
+		Assert.Equal(png, File.ReadAllBytes(d + "q.png"));
 		// one answer from a server on 127.0.0.1
 		var srv = new TcpListener(IPAddress.Loopback, 0);
 		srv.Start();
