@@ -7,7 +7,7 @@ public class Indicator : MonoBehaviour
 	public Texture2D[] 	texture;		// パターン配列
 	public float		termChange;		// 切り替わりの時間
 	float maxRepeat;					// 一周にかかる時間
-	int nowPattrern = -1;				// 今のパターン
+	int nowPattern = -1;				// 今のパターン
 
 	float count;
 
@@ -29,9 +29,9 @@ public class Indicator : MonoBehaviour
 		int now = (int)(q / termChange);	// intキャスト
 
 		// パターン切り替え
-		if (nowPattrern != now) {
+		if (nowPattern != now) {
 			cmpTex.texture = texture [now];
-			nowPattrern = now;
+			nowPattern = now;
 		}
 
 		// 表示

@@ -242,9 +242,9 @@ public class MIO : MonoBehaviour {
 
 	private	static	void		EnableShareButton ()
 	{
-		GameObject	obj1		= GameObject.Find("Share");
-	if (obj1 == null) return;
-		Button		btn			= obj1.GetComponent<Button>();
+		GameObject	objShare	= GameObject.Find("Share");
+	if (objShare == null) return;
+		Button		btn			= objShare.GetComponent<Button>();
 	if (btn == null) return;
 		btn.interactable	= true;
 	}

@@ -433,8 +433,8 @@ public class MyCanvas : MonoBehaviour
         else if (mes.StartsWith("Texture:", System.StringComparison.Ordinal))
         {
             //Texture
-            string pass = "Texture/" + mes.Substring(8, mes.Length - 8);
-            Texture2D tex = Resources.Load(pass) as Texture2D;
+            string path = "Texture/" + mes.Substring(8, mes.Length - 8);
+            Texture2D tex = Resources.Load(path) as Texture2D;
             objMImg.GetComponent<RawImage>().texture = tex;
 
             if (objText != null) { objText.SetActive(false); }
@@ -462,7 +462,7 @@ public class MyCanvas : MonoBehaviour
             GameObject objButtonSrc = objOneLine.transform.GetChild(0).gameObject;
             if (nowDuplicate == 0)
             {
-                //pluslHeight
+                //plusHeight
                 if (0 < plusHeight[currentLine])
                 {
                     LayoutElement cmpLay = objOneLine.GetComponent<LayoutElement>();
@@ -515,8 +515,8 @@ public class MyCanvas : MonoBehaviour
             }
 
             //Text
-            Transform sht = objButton.transform.FindChild("Text");
-            if (sht == null) { continue; }
+            Transform trnText = objButton.transform.FindChild("Text");
+            if (trnText == null) { continue; }
 
             if (btn[i] == "-")
             {
@@ -529,7 +529,7 @@ public class MyCanvas : MonoBehaviour
             }
             else
             {
-                GameObject objChild = sht.gameObject;
+                GameObject objChild = trnText.gameObject;
                 Text cmpText = objChild.GetComponent<Text>();
                 if (icon[i] == ICON.CENTER)
                 {
@@ -791,9 +791,9 @@ public class MyCanvas : MonoBehaviour
     {
         return MenuUpdate(string.Empty, null, false);
     }
-    public string MenuUpdate(CornerButton cenBtn, bool flgSelCan)
+    public string MenuUpdate(CornerButton crnBtn, bool flgSelCan)
     {
-        return MenuUpdate(string.Empty, cenBtn, flgSelCan);
+        return MenuUpdate(string.Empty, crnBtn, flgSelCan);
     }
     public string MenuUpdate(string pushButton, CornerButton crnBtn, bool flgSelCan)
     {

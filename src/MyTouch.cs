@@ -234,13 +234,13 @@ public class MyTouch : MonoBehaviour
 		// マウスがクリック中なら
 		if (Input.GetMouseButton (0)) {
 			// マウス座標を取得
-			Vector3 mausPos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
+			Vector3 mousePos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 
 			// 上から下視点の２Ｄに照準を合わせる
 			if (MUI.planeMode == MUI.PLANE.XZ) {
-				transform.position = new Vector3 (mausPos.x, fixedPosition, mausPos.z);
+				transform.position = new Vector3 (mousePos.x, fixedPosition, mousePos.z);
 			} else {
-				transform.position = new Vector3 (mausPos.x, mausPos.y, fixedPosition);
+				transform.position = new Vector3 (mousePos.x, mousePos.y, fixedPosition);
 			}
 
 			if (Input.GetMouseButtonDown (0)) {

@@ -114,7 +114,7 @@ public class Signboard : MonoBehaviour {
 	private float[] batParf = new float[MAX_BATTI];
 	private int[] batLast = new int[MAX_BATTI];
 	
-	private GUITexture cmpTxt = null;
+	private GUITexture cmpTex = null;
 	private Renderer cmpRen = null;
 	
 	private float aspectRatio = 1.0f;
@@ -122,7 +122,7 @@ public class Signboard : MonoBehaviour {
 	
 	// 起動
 	void Awake() {
-		cmpTxt = GetComponent<GUITexture>();
+		cmpTex = GetComponent<GUITexture>();
 		cmpRen = GetComponent<Renderer>();
 	}
 	void Start() {
@@ -304,7 +304,7 @@ public class Signboard : MonoBehaviour {
 				break;
 			}
 		}
-		if (cmpTxt == null) {
+		if (cmpTex == null) {
 			Update_3D();
 		} else {
 			Update_GUI();
@@ -353,28 +353,28 @@ public class Signboard : MonoBehaviour {
 	private void Update_GUI() {
 		if (IsColor) {
 			colorCount += Time.deltaTime;
-			cmpTxt.color = Color.Lerp(colorFr, colorTo, colorCount / colorTerm);
+			cmpTex.color = Color.Lerp(colorFr, colorTo, colorCount / colorTerm);
 			if (colorTerm <= colorCount) {
-				cmpTxt.color = colorTo;
+				cmpTex.color = colorTo;
 				IsColor = false;
 			}
 		}
 		switch (mode) {
 		case MODE_FADE_IN:
-			cmpTxt.color = new Color(0.5f, 0.5f, 0.5f, count / term / 2f);
+			cmpTex.color = new Color(0.5f, 0.5f, 0.5f, count / term / 2f);
 			count += Time.deltaTime;
 			if (term <= count) {
-				cmpTxt.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+				cmpTex.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 				mode = MODE_NOP;
 			}
 			break;
 		case MODE_FADE_OUT:
-			cmpTxt.color = new Color(0.5f, 0.5f, 0.5f, 0.5f - count / term / 2f);
+			cmpTex.color = new Color(0.5f, 0.5f, 0.5f, 0.5f - count / term / 2f);
 			count += Time.deltaTime;
 			if (term <= count) {
-				cmpTxt.color = new Color(0.5f, 0.5f, 0.5f, 0f);
+				cmpTex.color = new Color(0.5f, 0.5f, 0.5f, 0f);
 				mode = MODE_NOP;
-				cmpTxt.enabled = false;
+				cmpTex.enabled = false;
 			}
             break;
         case MODE_NOP:
@@ -424,7 +424,7 @@ public class Signboard : MonoBehaviour {
 		Init(new Vector3(0.0f, 0.0f, -1.0f), sourceW, sourceH);
 	}
 	public void Init(Vector3 pos, int sourceW, int sourceH) {
-		if (cmpTxt == null) {
+		if (cmpTex == null) {
 			Texture tx = cmpRen.material.mainTexture;
 			if (tx != null) {
 				aspectRatio = (tx.width / (float)tx.height) * (sourceH / (float)sourceW);
@@ -436,7 +436,7 @@ public class Signboard : MonoBehaviour {
 				aspectRatio = (texture.width / (float)texture.height) * (sourceH / (float)sourceW);
 			}
 			transform.position = pos;
-			cmpTxt.enabled = false;
+			cmpTex.enabled = false;
 		}
 		transform.localScale = actualScale = defaultScale = new Vector3(aspectRatio, 1.0f, 1.0f);
 		transform.localRotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, 0.0f));
@@ -475,26 +475,26 @@ public class Signboard : MonoBehaviour {
 	
 	// テクスチャの設定(文字列指定)
 	public void SetTexture(string textureName) {
-		if (cmpTxt == null) {
+		if (cmpTex == null) {
 			material.mainTexture = ((Resources.Load("Texture/Signboard/" + textureName)) as Texture);
 		} else {
 			texture = ((Resources.Load("Texture/Signboard/" + textureName)) as Texture);
-			cmpTxt.texture = texture;
+			cmpTex.texture = texture;
 		}
 	}
 	// テクスチャの設定(Texture2D指定)
 	public void SetTexture(Texture2D tex) {
-		if (cmpTxt == null) {
+		if (cmpTex == null) {
 			material.mainTexture = tex;
 		} else {
 			texture = tex;
-			cmpTxt.texture = texture;
+			cmpTex.texture = texture;
 		}
 	}	
 	
 	// スケールの設定
 	public void SetScaleFitX(float rate) {
-		if (cmpTxt == null) {
+		if (cmpTex == null) {
 			SetScaleFitX_3D(rate);
 		} else {
 			SetScaleFitX_GUI(rate);
@@ -502,7 +502,7 @@ public class Signboard : MonoBehaviour {
 	}
 	
 	public void SetScaleFitY(float rate) {
-		if (cmpTxt == null) {
+		if (cmpTex == null) {
 			SetScaleFitY_3D(rate);
 		} else {
 			SetScaleFitY_GUI(rate);
@@ -591,14 +591,14 @@ public class Signboard : MonoBehaviour {
 
 	// 表示位置を絶対指定(GUI用)
 	public void SetPixelInset(Rect rct) {
-		cmpTxt.pixelInset = rct;
+		cmpTex.pixelInset = rct;
 	}
 
 	// アンカーの設定
 	public void SetAnchor(TextAnchor anc) {
 		anchor = anc;
 		Vector2 inset = InsetAdjustByAnchor();
-		cmpTxt.pixelInset = new Rect(-inset.x / 2.0f, -inset.y / 2.0f, 0.0f, 0.0f);
+		cmpTex.pixelInset = new Rect(-inset.x / 2.0f, -inset.y / 2.0f, 0.0f, 0.0f);
 	}
 
 	private Vector2 InsetAdjustByAnchor() {
@@ -607,35 +607,35 @@ public class Signboard : MonoBehaviour {
 		switch (anchor) {
 		case TextAnchor.LowerCenter:
 			resoX = 0;
-			resoY = Screen.height * cmpTxt.transform.localScale.y;
+			resoY = Screen.height * cmpTex.transform.localScale.y;
 			break;
 		case TextAnchor.LowerLeft:
-			resoX = -(Screen.width * cmpTxt.transform.localScale.x);
-			resoY = Screen.height * cmpTxt.transform.localScale.y;
+			resoX = -(Screen.width * cmpTex.transform.localScale.x);
+			resoY = Screen.height * cmpTex.transform.localScale.y;
 			break;
 		case TextAnchor.LowerRight:
-			resoX = Screen.width * cmpTxt.transform.localScale.x;
-			resoY = Screen.height * cmpTxt.transform.localScale.y;
+			resoX = Screen.width * cmpTex.transform.localScale.x;
+			resoY = Screen.height * cmpTex.transform.localScale.y;
 			break;
 		case TextAnchor.MiddleLeft:
-			resoX = -(Screen.width * cmpTxt.transform.localScale.x);
+			resoX = -(Screen.width * cmpTex.transform.localScale.x);
 			resoY = 0;
 			break;
 		case TextAnchor.MiddleRight:
-			resoX = Screen.width * cmpTxt.transform.localScale.x;
+			resoX = Screen.width * cmpTex.transform.localScale.x;
 			resoY = 0;
 			break;
 		case TextAnchor.UpperCenter:
 			resoX = 0;
-			resoY = -(Screen.height * cmpTxt.transform.localScale.y);
+			resoY = -(Screen.height * cmpTex.transform.localScale.y);
 			break;
 		case TextAnchor.UpperLeft:
-			resoX = -(Screen.width * cmpTxt.transform.localScale.x);
-			resoY = -(Screen.height * cmpTxt.transform.localScale.y);
+			resoX = -(Screen.width * cmpTex.transform.localScale.x);
+			resoY = -(Screen.height * cmpTex.transform.localScale.y);
 			break;
 		case TextAnchor.UpperRight:
-			resoX = Screen.width * cmpTxt.transform.localScale.x;
-			resoY = -(Screen.height * cmpTxt.transform.localScale.y);
+			resoX = Screen.width * cmpTex.transform.localScale.x;
+			resoY = -(Screen.height * cmpTex.transform.localScale.y);
 			break;
 		}
 		return new Vector2(resoX, resoY);
@@ -685,7 +685,7 @@ public class Signboard : MonoBehaviour {
 	
 	// 色を変更
 	private void ColorChange(Color col, float term) {
-		if (cmpTxt == null) {
+		if (cmpTex == null) {
 			if (term == 0.0f) {
 				cmpRen.material.SetColor("_TintColor", col);
 				return;
@@ -693,10 +693,10 @@ public class Signboard : MonoBehaviour {
 			colorFr = cmpRen.material.GetColor("_TintColor");
 		} else {
 			if (term == 0.0f) {
-				cmpTxt.color = col;
+				cmpTex.color = col;
 				return;
 			}
-			colorFr = cmpTxt.color;
+			colorFr = cmpTex.color;
 		}
 		colorTo = col;
 		colorCount = 0.0f;
@@ -710,12 +710,12 @@ public class Signboard : MonoBehaviour {
 	
     public void FadeIn(float trm, float trmDisp) {
 		if (trm == 0.0f) {
-			if (cmpTxt == null) {
+			if (cmpTex == null) {
 				cmpRen.material.SetColor("_TintColor", new Color(0.5f, 0.5f, 0.5f, 0.5f));
 				cmpRen.enabled = true;
 			} else {
-				cmpTxt.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-				cmpTxt.enabled = true;
+				cmpTex.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+				cmpTex.enabled = true;
 			}
             mode = MODE_NOP;
             remainTime = -1.0f;
@@ -724,24 +724,24 @@ public class Signboard : MonoBehaviour {
         count = 0.0f;
 		mode = MODE_FADE_IN;
 		term = trm;
-		if (cmpTxt == null) {
+		if (cmpTex == null) {
 			cmpRen.material.SetColor("_TintColor", Color.clear);
 			cmpRen.enabled = true;
 		} else {
-			cmpTxt.color = Color.clear;
-			cmpTxt.enabled = true;
+			cmpTex.color = Color.clear;
+			cmpTex.enabled = true;
 		}
         remainTime = trmDisp;
     }
 	
 	public void FadeOut(float trm) {
 		if (trm == 0.0f) {
-			if (cmpTxt == null) {
+			if (cmpTex == null) {
 				cmpRen.material.SetColor("_TintColor", new Color(0.5f, 0.5f, 0.5f, 0.0f));
 				cmpRen.enabled = false;
 			} else {
-				cmpTxt.color = new Color(0.5f, 0.5f, 0.5f, 0.0f);
-				cmpTxt.enabled = false;
+				cmpTex.color = new Color(0.5f, 0.5f, 0.5f, 0.0f);
+				cmpTex.enabled = false;
 			}
 			return;
 		}
@@ -814,7 +814,7 @@ public class Signboard : MonoBehaviour {
 		int idx = GetEmptyIndex();
 		if (idx < 0) { return; }
 		batAct[idx] = ACTION.MOVE;
-		if (cmpTxt == null) {
+		if (cmpTex == null) {
 			batPos[idx] = Camera.main.ViewportToWorldPoint(pos);
 		} else {
 			batPos[idx] = pos;
@@ -1118,7 +1118,7 @@ public class Signboard : MonoBehaviour {
 	// ボタン押下判定
 	public bool CheckMouseButtonUp(int btn) {
 		if (Input.GetMouseButtonUp(btn)) {
-			if (cmpTxt.HitTest(Input.mousePosition, Camera.main)) {
+			if (cmpTex.HitTest(Input.mousePosition, Camera.main)) {
 				return true;
 			}
 		}
