@@ -259,15 +259,14 @@ public class CornerButton : MonoBehaviour
 
 	private void Update_Scale ()
 	{
-		float lim = 1f;
-		float ampX = Mathf.Sin (sclCount * 9f) * 1f * lim * sclScale.x;
+		float ampX = Mathf.Sin (sclCount * 9f) * sclScale.x;
 		float ampY = 0f;
 		switch (effect) {
 		case EFFECT.BUBBLE:
-			ampY = Mathf.Cos (sclCount * 9f) * 1f * lim * sclScale.y;
+			ampY = Mathf.Cos (sclCount * 9f) * sclScale.y;
 			break;
 		case EFFECT.SWELL:
-			ampY = Mathf.Sin (sclCount * 9f) * 1f * lim * sclScale.y;
+			ampY = Mathf.Sin (sclCount * 9f) * sclScale.y;
 			break;
 		}
 		
@@ -355,7 +354,7 @@ public class CornerButton : MonoBehaviour
 		blinkCount = 0f;
 		blinkLimit = lmt;
 		blinkPhaseCount = 0f;
-		blinkPhase = CornerButton.PHASE.START;
+		blinkPhase = PHASE.START;
 		blinkSpeed = spd;
 		colD = cmpTex.color;
 
@@ -456,7 +455,7 @@ public class CornerButton : MonoBehaviour
 		// ボタンの入力検知
 		if (Input.GetMouseButtonDown (0) && readyPush) {
 			readyPush = false;	// 押せない状態へ
-			Vector2 vec = (Vector2)Camera.main.ScreenToViewportPoint (Input.mousePosition);		// 画面のローカル座標を取得
+			Vector2 vec = Camera.main.ScreenToViewportPoint (Input.mousePosition);		// 画面のローカル座標を取得
 			if (area.Contains (vec)) {	// 正規のサイズ(面積)と判定
 				if (flgCancel) {
 					Release ();

@@ -240,7 +240,7 @@ public class MyCanvas : MonoBehaviour
             imgFade.color = new Color(fadeColor.r, fadeColor.g, fadeColor.b, a * 0.5f); 
         }
         canGrp.alpha = Mathf.SmoothStep(0.0f, 1.0f, a);
-        float scale = Mathf.Sin((float)Mathf.PI / 2.0f) - Mathf.Sin(110.0f * Mathf.Deg2Rad) + Mathf.Sin((40.0f + 70.0f * a) * Mathf.Deg2Rad);
+        float scale = Mathf.Sin(Mathf.PI / 2.0f) - Mathf.Sin(110.0f * Mathf.Deg2Rad) + Mathf.Sin((40.0f + 70.0f * a) * Mathf.Deg2Rad);
         defaultScale = new Vector3(scale, scale, 0.0f);
     }
 
@@ -276,7 +276,7 @@ public class MyCanvas : MonoBehaviour
             imgFade.color = new Color(fadeColor.r, fadeColor.g, fadeColor.b, a * 0.5f);
         }
         canGrp.alpha = a;
-        float scale = Mathf.Sin((float)Mathf.PI / 2.0f) - Mathf.Sin(110.0f * Mathf.Deg2Rad) + Mathf.Sin((40.0f + 70.0f * a) * Mathf.Deg2Rad);
+        float scale = Mathf.Sin(Mathf.PI / 2.0f) - Mathf.Sin(110.0f * Mathf.Deg2Rad) + Mathf.Sin((40.0f + 70.0f * a) * Mathf.Deg2Rad);
         defaultScale = new Vector3(scale, scale, 0.0f);
     }
 
@@ -627,7 +627,7 @@ public class MyCanvas : MonoBehaviour
         copy.name = "IconL";
         RectTransform tra = copy.GetComponent<RectTransform>();
         tra.localPosition = new Vector3(27.5f, 0, 0);
-        tra.localScale = new Vector3(1, 1, 1);
+        tra.localScale = Vector3.one;
         if (tex != null) { tra.GetComponent<RawImage>().texture = tex; }
     }
 
@@ -641,7 +641,7 @@ public class MyCanvas : MonoBehaviour
         copy.name = "IconR";
         RectTransform tra = copy.GetComponent<RectTransform>();
         tra.localPosition = new Vector3(-27.5f, 0, 0);
-        tra.localScale = new Vector3(1, 1, 1);
+        tra.localScale = Vector3.one;
         if (tex != null) { tra.GetComponent<RawImage>().texture = tex; }
     }
 

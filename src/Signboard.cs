@@ -463,7 +463,7 @@ public class Signboard : MonoBehaviour {
 	// マテリアルの設定(文字列指定)
 	public void SetMaterial(string materialName) {
 		if (material != null) { Destroy(material); }
-		material = new Material((Resources.Load("Material/Signboard/" + materialName)) as Material);
+		material = new Material(Resources.Load("Material/Signboard/" + materialName) as Material);
 		cmpRen.material = material;
 	}
 	// マテリアルの設定(Material指定)
@@ -476,9 +476,9 @@ public class Signboard : MonoBehaviour {
 	// テクスチャの設定(文字列指定)
 	public void SetTexture(string textureName) {
 		if (cmpTex == null) {
-			material.mainTexture = ((Resources.Load("Texture/Signboard/" + textureName)) as Texture);
+			material.mainTexture = Resources.Load("Texture/Signboard/" + textureName) as Texture;
 		} else {
-			texture = ((Resources.Load("Texture/Signboard/" + textureName)) as Texture);
+			texture = Resources.Load("Texture/Signboard/" + textureName) as Texture;
 			cmpTex.texture = texture;
 		}
 	}
